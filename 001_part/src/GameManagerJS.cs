@@ -1,0 +1,47 @@
+#pragma warning disable 108,114
+using System;
+using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+/// <summary>
+/// Game state shared through static fields. Every instance writes the same values, and
+/// AIPoliceCarScript reads them directly.
+/// </summary>
+[Serializable]
+public class GameManagerJS : MonoBehaviour
+{
+    [NonSerialized]
+    public static int globalWantedLevel;
+    [NonSerialized]
+    public static bool gameStarted;
+    [NonSerialized]
+    public static bool gameOver;
+    /// <summary>
+    /// The game starts as not started; police stay idle until SetGameStart.
+    /// </summary>
+    public virtual void Start()
+    {
+        gameStarted = false;
+        gameOver = false;
+    }
+
+    public virtual void Update()
+    {
+    }
+
+    public virtual void SetWantedLevel(int wantedLevel)
+    {
+        globalWantedLevel = wantedLevel;
+    }
+
+    public virtual void SetGameStart()
+    {
+        gameStarted = true;
+    }
+
+    public virtual void SetGameOver()
+    {
+        gameOver = true;
+    }
+}
