@@ -102,6 +102,7 @@ public void GetPath(){
 	
 		Move ();
 		Sensors ();
+		BreakingEffect ();
 
 		}
 	}
@@ -168,6 +169,10 @@ public void GetPath(){
 
 	}
 	public void BreakingEffect(){
+		if(isBreaking)
+			breakingMesh.material = activeBreakLight;
+		else
+			breakingMesh.material = idleBreakLight;
 	}
 	
 	//how many sensors r you using

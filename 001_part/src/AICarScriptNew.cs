@@ -142,6 +142,7 @@ public void Start ()
 		}
 		}
 	public void FindPlayer(){
+		player = GameObject.FindGameObjectWithTag("Player");
 	}
 	
 	public void GetSteer(){

@@ -10,11 +10,10 @@ public class CameraRoot : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // The position is copied before the player is raised, so the rig sits one unit lower.
-        transform.position = player.position;
+        // The rig sits one unit above the player.
         Vector3 v = player.position;
         v.y = v.y + 1;
-        player.position = v;
+        transform.position = v;
         bodyRotation = player.transform.FindChild("Root_jnt/Hips_jnt/Body_jnt").rotation;
         Quaternion k = bodyRotation;
         // The x and z components come from the rig, and y and w from the body bone.

@@ -9,7 +9,7 @@ public class FlashingLights : MonoBehaviour
 
     void Start()
     {
-     
+        StartCoroutine(LightSequence(delay));
     }
 
     /// <summary>

@@ -116,8 +116,8 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public static int copCount=2;
     /// <summary>
-    /// Not reset in Start, so after a restart it keeps the previous run's count and can block new
-    /// police cars from spawning.
+    /// Reset in Start with the helicopter and SWAT van counts, so a restart begins with the first
+    /// run's counts.
     /// </summary>
     public static int copCarsCount= 2;
 
@@ -225,6 +225,9 @@ public class GameManager : MonoBehaviour {
 
 
         deadLawEnforcementCount = 0f;
+        copCarsCount = 2;
+        helicopterCount = 0;
+        swatVanCount = 0;
 
         // The run starts at wanted level 2 with the character already wanted. FixedUpdate forces
         // level 2 during the first 60 seconds.
@@ -784,8 +787,8 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unlike the other levels, this one spawns at most one van per call and does not reschedule
-    /// itself.
+    /// Spawns a SWAT van unless the van cap is reached, then starts a fresh copy of itself after
+    /// the wait, as the other levels do.
     /// </summary>
     IEnumerator WantedLevel4Actions()
     {
@@ -808,6 +811,7 @@ public class GameManager : MonoBehaviour {
 
         yield return new WaitForSeconds(UnityEngine.Random.Range(25,3));
 
+        StartCoroutine(WantedLevel4Actions());
     }
 
     /// <summary>

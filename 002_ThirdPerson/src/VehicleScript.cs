@@ -313,9 +313,8 @@ public class VehicleScript : MonoBehaviour
 		transform.tag = "Untagged";
 
 
-		// Removing this script cancels the pending WheelsOff and Destroyed invokes that
-		// DestroyVehicle scheduled.
-		Destroy(GetComponent<VehicleScript>());
+		// This script stays, so the WheelsOff and Destroyed invokes that DestroyVehicle scheduled
+		// still run.
 		Destroy(GetComponent<RCCCarControllerV2>());
 	}
 

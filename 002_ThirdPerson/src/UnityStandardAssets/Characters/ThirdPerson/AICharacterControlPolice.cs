@@ -36,6 +36,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 					agent.SetDestination (target.position);
 					character.Move (agent.desiredVelocity, false, false, 0, 0);
 			} else {
+		                Patrol();
 		                character.Move(Vector3.zero, false, false, 0, 0);
 		                      
 	            }
