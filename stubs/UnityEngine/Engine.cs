@@ -89,10 +89,10 @@ namespace UnityEngine
 			foreach (var b in Behaviours(false))
 			{
 				foreach (var r in b.routines.ToArray())
-					if (!r.endOfFrame && Time.time >= r.resumeAt - 1e-5f) Resume(b, r);
+					if (!r.endOfFrame && Time.time >= r.resumeAt - 1e-3f) Resume(b, r);
 				foreach (var inv in b.invocations.ToArray())
 				{
-					if (Time.time < inv.due - 1e-5f || !b) continue;
+					if (Time.time < inv.due - 1e-3f || !b) continue;
 					if (inv.repeat < 0) b.invocations.Remove(inv); else inv.due += inv.repeat;
 					Call(b, inv.method, null);
 				}

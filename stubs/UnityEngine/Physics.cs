@@ -31,6 +31,8 @@ namespace UnityEngine
 			return new Vector3(Mathf.Clamp(p.x, c.x - e.x, c.x + e.x), Mathf.Clamp(p.y, c.y - e.y, c.y + e.y), Mathf.Clamp(p.z, c.z - e.z, c.z + e.z));
 		}
 
+		internal virtual Vector3 Nearest(Vector3 p) => ClosestPointOnBounds(p);
+
 		internal virtual bool Contains(Vector3 p, float grow)
 		{
 			Vector3 d = p - worldCenter, e = extents;
@@ -64,9 +66,9 @@ namespace UnityEngine
 			if (other is SphereCollider s) return OverlapsSphere(s.worldCenter, s.radius);
 			if (this is SphereCollider me) return other.OverlapsSphere(me.worldCenter, me.radius);
 			Vector3 a = worldCenter, b = other.worldCenter, ea = extents, eb = other.extents;
-			return Mathf.Abs(a.x - b.x) < ea.x + eb.x && Mathf.Abs(a.y - b.y) < ea.y + eb.y && Mathf.Abs(a.z - b.z) < ea.z + eb.z;
+			return Mathf.Abs(a.x - b.x) <= ea.x + eb.x && Mathf.Abs(a.y - b.y) <= ea.y + eb.y && Mathf.Abs(a.z - b.z) <= ea.z + eb.z;
 		}
-		internal virtual bool OverlapsSphere(Vector3 p, float r) => (ClosestPointOnBounds(p) - p).sqrMagnitude < r * r;
+		internal virtual bool OverlapsSphere(Vector3 p, float r) => (ClosestPointOnBounds(p) - p).sqrMagnitude <= r * r;
 	}
 
 	public class BoxCollider : Collider
@@ -86,8 +88,9 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f;
 		internal override Vector3 extents => Vector3.one * radius;
+		internal override Vector3 Nearest(Vector3 p) => worldCenter + (p - worldCenter).normalized * radius;
 		internal override bool Contains(Vector3 p, float grow) => (p - worldCenter).magnitude < radius + grow;
-		internal override bool OverlapsSphere(Vector3 p, float r) => (p - worldCenter).magnitude < radius + r;
+		internal override bool OverlapsSphere(Vector3 p, float r) => (p - worldCenter).magnitude <= radius + r;
 		internal override float Enter(Vector3 o, Vector3 d, float grow, out Vector3 normal)
 		{
 			Vector3 m = o - worldCenter;
@@ -189,7 +192,9 @@ namespace UnityEngine
 				float t = c.Enter(origin, d, grow, out var normal);
 				if (t < 0 || t > best) continue;
 				best = t;
-				hit = new RaycastHit { point = origin + d * t - normal * grow, normal = normal, distance = t, collider = c };
+				// A sphere touches the collider at the collider's point nearest to its centre.
+				Vector3 at = origin + d * t;
+				hit = new RaycastHit { point = grow > 0 ? c.Nearest(at) : at, normal = normal, distance = t, collider = c };
 			}
 			return hit.collider != null;
 		}
@@ -235,8 +240,10 @@ namespace UnityEngine
 				if (contacts.Contains(pair)) { if (trigger) Send(pair, "OnTriggerStay"); }
 				else Send(pair, trigger ? "OnTriggerEnter" : "OnCollisionEnter");
 			}
+			// Colliders that were disabled, deactivated or destroyed leave without a message.
+			var present = new HashSet<Collider>(all);
 			foreach (var pair in contacts)
-				if (!now.Contains(pair) && pair.Item1 && pair.Item2 && (pair.Item1.isTrigger || pair.Item2.isTrigger)) Send(pair, "OnTriggerExit");
+				if (!now.Contains(pair) && present.Contains(pair.Item1) && present.Contains(pair.Item2) && (pair.Item1.isTrigger || pair.Item2.isTrigger)) Send(pair, "OnTriggerExit");
 			contacts = now;
 		}
 
