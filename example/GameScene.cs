@@ -639,12 +639,19 @@ public static class GameScene
 		}
 		helicopter.GetComponent<HelicopterController>().missiles = missiles;
 
-		// A police officer on foot, patrolling two points.
-		var officer = Make("Officer", null, new Vector3(15, 0, -10), "Police", IgnoreRaycast);
-		officer.AddComponent<ThirdPersonCharacterPolice>();
-		officer.GetComponent<Rigidbody>().isKinematic = true;
-		officer.GetComponent<CapsuleCollider>().center = new Vector3(0, 0.9f, 0);
-		officer.AddComponent<AICharacterControlPolice>().points = new[] { characterWaypoints.transform.Find("Waypoint (3)"), characterWaypoints.transform.Find("Waypoint (4)") };
+		// Police officers on foot: one patrols two points, the other has the player as its target.
+		AICharacterControlPolice Officer(string name, Vector3 at)
+		{
+			var officer = Make(name, null, at, "Police", IgnoreRaycast);
+			officer.AddComponent<ThirdPersonCharacterPolice>();
+			officer.GetComponent<Rigidbody>().isKinematic = true;
+			officer.GetComponent<CapsuleCollider>().center = new Vector3(0, 0.9f, 0);
+			var control = officer.AddComponent<AICharacterControlPolice>();
+			control.points = new[] { characterWaypoints.transform.Find("Waypoint (3)"), characterWaypoints.transform.Find("Waypoint (4)") };
+			return control;
+		}
+		Officer("Officer", new Vector3(15, 0, -10));
+		Officer("ChasingOfficer", new Vector3(-15, 0, -10)).target = player.transform;
 
 		// Props that wake near the player, and a flashing light.
 		var props = Make("Props");

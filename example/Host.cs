@@ -10,14 +10,7 @@ public static class Host
 	// Called after each frame.
 	public static Action onFrame;
 
-	public static void Play(float seconds)
-	{
-		for (float t = 0; t < seconds - 1e-4f; t += Engine.frameTime)
-		{
-			Engine.Frame();
-			onFrame?.Invoke();
-		}
-	}
+	public static void Play(float seconds) => Engine.Advance(seconds, onFrame);
 
 	public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 

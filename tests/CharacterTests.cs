@@ -182,21 +182,20 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void PoliceOnFootPatrolTheirPointsInTurnAndChaseATarget()
+	public void PoliceOnFootChaseATargetOrPatrolTheirPointsInTurn()
 	{
 		Scene.Start();
+		var chaser = Host.Find<AICharacterControlPolice>("ChasingOfficer");
+		Assert.Equal(Scene.Player.transform.position, chaser.agent.destination);
+		float distance = Vector3.Distance(chaser.transform.position, Scene.Player.transform.position);
+		Scene.Play(1f);
+		Assert.True(Vector3.Distance(chaser.transform.position, Scene.Player.transform.position) < distance - 0.3f);
+
 		var officer = Host.Find<AICharacterControlPolice>("Officer");
 		var first = officer.points[0].position;
 		var second = officer.points[1].position;
 		Assert.Equal(first, officer.agent.destination);
 		Scene.Until(() => officer.agent.destination == second, 40f);
 		Scene.Until(() => officer.agent.destination == first, 60f);
-
-		officer.target = Scene.Player.transform;
-		Scene.Play(0.1f);
-		Assert.Equal(Scene.Player.transform.position, officer.agent.destination);
-		float distance = Vector3.Distance(officer.transform.position, Scene.Player.transform.position);
-		Scene.Play(1f);
-		Assert.True(Vector3.Distance(officer.transform.position, Scene.Player.transform.position) < distance - 0.3f);
 	}
 }

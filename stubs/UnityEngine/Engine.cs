@@ -48,10 +48,14 @@ namespace UnityEngine
 		// A GameObject kept out of the scene, to be copied by Instantiate.
 		public static GameObject Prefab(string name) => new GameObject(name, true);
 
-		// Advances the scene by the given time in frames of frameTime.
-		public static void Advance(float seconds)
+		// Advances the scene by the given time in frames of frameTime, calling afterFrame after each.
+		public static void Advance(float seconds, Action afterFrame = null)
 		{
-			for (int i = Math.Max(1, (int)Math.Round(seconds / frameTime)); i > 0; i--) Frame();
+			for (int i = Math.Max(1, (int)Math.Round(seconds / frameTime)); i > 0; i--)
+			{
+				Frame();
+				afterFrame?.Invoke();
+			}
 		}
 
 		// The editor's selection of an object, which draws its selected gizmos.
@@ -60,11 +64,10 @@ namespace UnityEngine
 			foreach (var c in go.components.ToArray()) Call(c, "OnDrawGizmosSelected", null);
 		}
 
-		public static void Frame()
+		static void Frame()
 		{
 			inFrame = true;
 			frameCount++;
-			Time.unscaledDeltaTime = frameTime;
 			Time.frameDelta = frameTime * Time.timeScale;
 			Time.time += Time.frameDelta;
 			Time.deltaTime = Time.frameDelta;
@@ -282,7 +285,6 @@ namespace UnityEngine
 	{
 		public static float time { get => inFixedStep ? fixedTime : frameTime; internal set => frameTime = value; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static float fixedTime { get; internal set; }
 		public static float timeScale = 1f;

@@ -150,7 +150,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static float value => (float)rng.NextDouble();
 		// The maximum is excluded; with max below min the range runs from min down to just above max.
 		public static int Range(int min, int max) =>
 			max > min ? rng.Next(min, max) : max < min ? rng.Next(max + 1, min + 1) : min;
