@@ -167,7 +167,7 @@ public static class GameScene
 	}
 
 	// A vehicle with the children that VehicleScript and GameManager look up.
-	static GameObject Vehicle(GameObject go, bool emergency, Material burnt, GameObject explosion, Vector3 size)
+	static GameObject Vehicle(GameObject go, Material burnt, GameObject explosion, Vector3 size)
 	{
 		go.tag = "Vehicle";
 		Body(go, 1000f, false);
@@ -187,15 +187,11 @@ public static class GameScene
 		Make("VehicleSmoke_Prefab", go.transform);
 		Make("VehicleFire_Prefab", go.transform);
 		Make("ExitSpawn", go.transform, new Vector3(-2.5f, 0, 0));
-		Make("PassengerExitSpawn", go.transform, new Vector3(2.5f, 0, 0));
-		Make("RearExitSpawn", go.transform, new Vector3(0, 0, -size.z / 2 - 1));
 		Make("COM", go.transform, new Vector3(0, 0.8f, 0));
-		Make("Siren", go.transform).AddComponent<AudioSource>();
 		var vehicle = go.AddComponent<VehicleScript>();
 		vehicle.vehicleHealth = 100;
 		vehicle.isCar = size.z < 5;
 		vehicle.isTruck = !vehicle.isCar;
-		vehicle.emergencyVehicle = emergency;
 		vehicle.vehicleRenderer = body;
 		vehicle.burntMat = burnt;
 		vehicle.vehicleExplosionPrefab = explosion;
@@ -213,8 +209,13 @@ public static class GameScene
 
 	static GameObject PoliceVehicle(string name, bool van, GameObject officer, Material burnt, GameObject explosion)
 	{
-		var go = Vehicle(Engine.Prefab(name), true, burnt, explosion, van ? new Vector3(2.4f, 2.4f, 6f) : new Vector3(2f, 1.5f, 4.5f));
+		var size = van ? new Vector3(2.4f, 2.4f, 6f) : new Vector3(2f, 1.5f, 4.5f);
+		var go = Vehicle(Engine.Prefab(name), burnt, explosion, size);
+		Make("PassengerExitSpawn", go.transform, new Vector3(2.5f, 0, 0));
+		Make("RearExitSpawn", go.transform, new Vector3(0, 0, -size.z / 2 - 1));
+		Make("Siren", go.transform).AddComponent<AudioSource>();
 		var vehicle = go.GetComponent<VehicleScript>();
+		vehicle.emergencyVehicle = true;
 		vehicle.isAI = true;
 		vehicle.isSheriffCar = !van;
 		vehicle.isSwat = van;
@@ -592,7 +593,7 @@ public static class GameScene
 
 		// The vehicles: a traffic car on the path, a car that heads for the player, a car and a
 		// helicopter to enter.
-		var trafficCar = Vehicle(Make("TrafficCar", null, new Vector3(60, 0, 60)), false, burnt, vehicleExplosion, new Vector3(2f, 1.5f, 4.5f));
+		var trafficCar = Vehicle(Make("TrafficCar", null, new Vector3(60, 0, 60)), burnt, vehicleExplosion, new Vector3(2f, 1.5f, 4.5f));
 		trafficCar.transform.rotation = Quaternion.Euler(0, 90, 0);
 		trafficCar.GetComponent<VehicleScript>().isAI = true;
 		var traffic = trafficCar.AddComponent<AICarScript>();
@@ -605,7 +606,7 @@ public static class GameScene
 		traffic.frontSensorStartPoint = 3.5f;
 		traffic.rayMask = 1 << VehicleLayer | 1 << HitPointLayer;
 
-		var chaser = Vehicle(Make("ChaserCar", null, new Vector3(-60, 0, 60)), false, burnt, vehicleExplosion, new Vector3(2f, 1.5f, 4.5f));
+		var chaser = Vehicle(Make("ChaserCar", null, new Vector3(-60, 0, 60)), burnt, vehicleExplosion, new Vector3(2f, 1.5f, 4.5f));
 		chaser.GetComponent<VehicleScript>().isAI = true;
 		var chaserAI = chaser.AddComponent<AICarScriptNew>();
 		Wheels(chaser.transform, out chaserAI.wheelFL, out chaserAI.wheelFR, out chaserAI.wheelRL, out chaserAI.wheelRR);
@@ -618,7 +619,7 @@ public static class GameScene
 		chaserAI.sensorLayerMask = 1 << VehicleLayer | 1 << HitPointLayer;
 
 		// The car to enter keeps its hull on its root too, which the police see while the player drives.
-		var playerCar = Vehicle(Make("PlayerCar", Make("Vehicles").transform, new Vector3(7, 0, 4)), false, burnt, vehicleExplosion, new Vector3(2f, 1.5f, 4.5f));
+		var playerCar = Vehicle(Make("PlayerCar", Make("Vehicles").transform, new Vector3(7, 0, 4)), burnt, vehicleExplosion, new Vector3(2f, 1.5f, 4.5f));
 		Box(playerCar, new Vector3(2.2f, 1.6f, 4.7f), new Vector3(0, 0.8f, 0));
 
 		var helicopter = Helicopter(Make("Helicopter", null, new Vector3(-9, 1, 6)), burnt, vehicleExplosion, heliBullet);
