@@ -618,9 +618,7 @@ public static class GameScene
 		chaserAI.frontSensorStartPoint = 3.5f;
 		chaserAI.sensorLayerMask = 1 << VehicleLayer | 1 << HitPointLayer;
 
-		// The car to enter keeps its hull on its root too, which the police see while the player drives.
 		var playerCar = Vehicle(Make("PlayerCar", Make("Vehicles").transform, new Vector3(7, 0, 4)), burnt, vehicleExplosion, new Vector3(2f, 1.5f, 4.5f));
-		Box(playerCar, new Vector3(2.2f, 1.6f, 4.7f), new Vector3(0, 0.8f, 0));
 
 		var helicopter = Helicopter(Make("Helicopter", null, new Vector3(-9, 1, 6)), burnt, vehicleExplosion, heliBullet);
 		helicopter.GetComponent<HelicopterController>().climbSpeed = 10;

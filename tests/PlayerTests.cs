@@ -79,6 +79,25 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void WeaponShotDamagesTheAimedVehicleByDistance()
+	{
+		Scene.Start();
+		Scene.StartGame();
+		var player = Scene.Player;
+		var shooter = player.GetComponent<ThirdPersonShooter>();
+		var car = GameObject.Find("PlayerCar").GetComponent<VehicleScript>();
+		shooter.WeaponSelect(1);
+		Scene.Until(() => { Host.Aim(player, car.transform.position); return shooter.crosshair1.GetComponent<UnityEngine.UI.Image>().color == Color.green; }, 3f);
+		CrossPlatformInputManager.SetAxis("AimHorizontal", 0);
+		Host.Hold("Shoot", 0.1f);
+		Scene.Play(0.3f);
+		float distance = Vector3.Distance(car.transform.position, player.transform.position);
+		// The bullet that reaches the body and the aimed hit 0.3 s later each deal the rule's damage.
+		Assert.Equal(100 - 2 * (40 - distance) / 40 * 10, car.vehicleHealth, 1);
+		Assert.Equal(1, Scene.Count("VehicleHitEffect(Clone)"));
+	}
+
+	[Fact]
 	public void ShotgunBurstRocketAndGrenadeFireTheirProjectiles()
 	{
 		Scene.Start();

@@ -83,6 +83,8 @@ public class PoliceTests
 			.OrderBy(w => Vector3.Distance(w.position, car.transform.position)).First();
 		Assert.Same(nearest, police.nextWayPoint);
 		Assert.Equal(2800, police.wheelRL.motorTorque);
+		Assert.Equal(Scene.Steer(police.transform, nearest, police.maxSteer), police.wheelFL.steerAngle, 1);
+		Assert.NotEqual(0, police.wheelFL.steerAngle);
 		Scene.Play(5f);
 		Assert.Equal(nearest.position, police.transform.position);
 	}

@@ -61,6 +61,13 @@ static class Scene
 		}
 	}
 
+	// The steer that the AI cars' rule gives toward a target: maxSteer times the sine of the heading error.
+	public static float Steer(Transform car, Transform target, float maxSteer)
+	{
+		Vector3 relative = car.InverseTransformPoint(new Vector3(target.position.x, car.position.y, target.position.z));
+		return maxSteer * relative.x / relative.magnitude;
+	}
+
 	// Walks into the vehicle and takes it.
 	public static void Enter(string vehicle)
 	{

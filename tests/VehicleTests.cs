@@ -280,6 +280,8 @@ public class VehicleTests
 		var chaser = Host.Find<AICarScriptNew>("ChaserCar");
 		Assert.Equal("PoliceWaypoint (5)", chaser.nextWayPoint.name);
 		Assert.Equal(chaser.maxTorque, chaser.wheelRL.motorTorque);
+		Assert.Equal(Scene.Steer(chaser.transform, chaser.nextWayPoint, chaser.maxSteer), chaser.wheelFL.steerAngle, 1);
+		Assert.NotEqual(0, chaser.wheelFL.steerAngle);
 		Scene.StartGame();
 		Scene.Enter("PlayerCar");
 		Assert.Same(GameObject.Find("PlayerCar"), chaser.player);

@@ -22,6 +22,9 @@ namespace UnityEngine
 			get { for (var t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r) return r; } return null; }
 		}
 
+		// What a hit or a collision names: the rigidbody's transform where there is one, else its own.
+		internal Transform named { get { var r = attachedRigidbody; return r ? r.transform : transform; } }
+
 		internal Vector3 worldCenter => transform.TransformPoint(center);
 		internal virtual Vector3 extents => Vector3.zero;
 
@@ -36,7 +39,7 @@ namespace UnityEngine
 		internal virtual bool Contains(Vector3 p, float grow)
 		{
 			Vector3 d = p - worldCenter, e = extents;
-			return Mathf.Abs(d.x) < e.x + grow && Mathf.Abs(d.y) < e.y + grow && Mathf.Abs(d.z) < e.z + grow;
+			return Mathf.Abs(d.x) <= e.x + grow && Mathf.Abs(d.y) <= e.y + grow && Mathf.Abs(d.z) <= e.z + grow;
 		}
 
 		// Distance along the ray to where it enters the bounds grown by grow, or -1.
@@ -89,7 +92,7 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		internal override Vector3 extents => Vector3.one * radius;
 		internal override Vector3 Nearest(Vector3 p) => worldCenter + (p - worldCenter).normalized * radius;
-		internal override bool Contains(Vector3 p, float grow) => (p - worldCenter).magnitude < radius + grow;
+		internal override bool Contains(Vector3 p, float grow) => (p - worldCenter).magnitude <= radius + grow;
 		internal override bool OverlapsSphere(Vector3 p, float r) => (p - worldCenter).magnitude <= radius + r;
 		internal override float Enter(Vector3 o, Vector3 d, float grow, out Vector3 normal)
 		{
@@ -147,14 +150,14 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
+		public Transform transform => collider != null ? collider.named : null;
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
+		public GameObject gameObject => collider.named.gameObject;
+		public Transform transform => collider.named;
 	}
 
 	public static class Physics
@@ -187,7 +190,7 @@ namespace UnityEngine
 			foreach (Collider c in Engine.InScene<Collider>())
 			{
 				if (!Finds(c, layerMask, queriesHitTriggers)) continue;
-				// A ray that starts inside a collider does not hit it.
+				// A ray that starts inside a collider, or on its surface, does not hit it.
 				if (c.Contains(origin, grow)) continue;
 				float t = c.Enter(origin, d, grow, out var normal);
 				if (t < 0 || t > best) continue;
