@@ -44,6 +44,8 @@ public class TitleTests
 		Scene.Play(1f);
 		Assert.Contains("startActivity android.content.Intent.ACTION_SEND text/plain: Try this game out and beat my best time of --:--", Scene.log.ToString());
 		Assert.Equal(5, PlayerPrefs.GetFloat("CoinCount"));
+		// A second tap while the bonus is pending starts nothing.
+		share.ShareButton();
 		Scene.Play(2.2f);
 		Assert.Equal(25, PlayerPrefs.GetFloat("CoinCount"));
 		Assert.Equal(1, PlayerPrefs.GetInt("SharedForCoins"));
@@ -56,6 +58,7 @@ public class TitleTests
 		Scene.Play(4f);
 		Assert.Contains("beat my best time of 02:05", Scene.log.ToString());
 		Assert.Equal(25, PlayerPrefs.GetFloat("CoinCount"));
+		Assert.Equal(2, Scene.log.ToString().Split("startActivity").Length - 1);
 	}
 
 	[Fact]

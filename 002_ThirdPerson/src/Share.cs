@@ -78,8 +78,6 @@ public class Share : MonoBehaviour {
 		}
 
 
-		
-		isProcessing = false;
 
 		// The bonus does not depend on the share being completed. It is paid 3 seconds later, and
 		// the flag makes it one-time.
@@ -97,6 +95,9 @@ public class Share : MonoBehaviour {
 			GameObject.Find("TitlePanel").GetComponent<MainTitleManager>().CoinUpdate();
 			GameObject.Find("GameManager").GetComponent<GameManager>().CoinUpdate();
 		}
+
+		// The share stays pending until here, so a tap during the bonus wait starts nothing.
+		isProcessing = false;
 
 
 
