@@ -70,6 +70,26 @@ public class CharacterTests
 	}
 
 	[Fact]
+	public void HelicopterBulletsHurtByDistanceAndKillOnce()
+	{
+		Scene.Start();
+		var bullet = Host.Find<HelicopterController>("Helicopter").bulletPrefab;
+		var pedestrian = GameObject.FindGameObjectWithTag("Character").GetComponent<CharacterHealth>();
+		void Fire(float x) => Object.Instantiate(bullet, pedestrian.transform.position + new Vector3(x, 1, -3), Quaternion.identity);
+		Fire(0);
+		Scene.Play(0.2f);
+		// It meets the capsule 1 up and a little in front of the root.
+		Assert.InRange(100 - pedestrian.health, 2.5f * 1f, 2.5f * 1.2f);
+		pedestrian.health = 1;
+		Fire(0);
+		Fire(0.1f);
+		Scene.Play(0.2f);
+		Assert.True(pedestrian == null);
+		Assert.Equal(1, Scene.Count("CharacterRagdoll(Clone)"));
+		Assert.Equal(1, GameManager.deadPublicCount);
+	}
+
+	[Fact]
 	public void PedestrianDeathCountsAsPublicAndLeavesNoCoin()
 	{
 		Scene.Start();

@@ -79,6 +79,13 @@ public class CharacterHealth : MonoBehaviour {
                 StartCoroutine(Dead(charHitPoint));
             }
         } else if (damageCause == "HelicopterBullet") {
+            float hh = Vector3.Distance(transform.position, damagePosition);
+            // The helicopter gun's rule for vehicles: 2.5 per unit of distance.
+            health -= (hh / 100) * 250;
+            if (health <= 0 && !characterDying) {
+                characterDying = true;
+                StartCoroutine(Dead(charHitPoint));
+            }
         } else if (damageCause == "Vehicle") {
             float ee = Vector3.Distance(transform.position, damagePosition);
             // Each unit of distance takes 10 off: 5 units away deals 100, and at 15 units it
