@@ -258,8 +258,7 @@ namespace UnityEngine
 				if (!self || !other) return;
 				object arg = message == "OnCollisionEnter" ? new Collision { collider = other } : (object)other;
 				var targets = new List<GameObject> { self.gameObject };
-				var rb = self.attachedRigidbody;
-				if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
+				if (self.named.gameObject != self.gameObject) targets.Add(self.named.gameObject);
 				foreach (var g in targets)
 					foreach (var c in g.components.ToArray())
 						if (c is MonoBehaviour m && m.started && m.isActiveAndEnabled) Engine.Call(m, message, arg);
