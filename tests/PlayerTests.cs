@@ -50,6 +50,14 @@ public class PlayerTests
 		Assert.Equal(1, follow.cameraPosition);
 	}
 
+	// Turns the aim stick toward the target until the crosshair shows it, then lets go.
+	static void AimUntilOnTarget(GameObject player, Transform target)
+	{
+		var crosshair = player.GetComponent<ThirdPersonShooter>().crosshair1.GetComponent<UnityEngine.UI.Image>();
+		Scene.Until(() => { Host.Aim(player, target.position); return crosshair.color == Color.green; }, 3f);
+		CrossPlatformInputManager.SetAxis("AimHorizontal", 0);
+	}
+
 	[Fact]
 	public void WeaponShootsTheAimedPedestrianNoFasterThanItsShotTime()
 	{
@@ -64,8 +72,7 @@ public class PlayerTests
 		Assert.True(shooter.aimCamera.GetComponent<Camera>().enabled);
 
 		var target = GameObject.FindGameObjectWithTag("Character").GetComponent<CharacterHealth>();
-		Scene.Until(() => { Host.Aim(player, target.transform.position); return shooter.crosshair1.GetComponent<UnityEngine.UI.Image>().color == Color.green; }, 3f);
-		CrossPlatformInputManager.SetAxis("AimHorizontal", 0);
+		AimUntilOnTarget(player, target.transform);
 		int hits = 0;
 		float health = target.health;
 		Host.onFrame = () => { if (target.health < health) { hits++; health = target.health; } };
@@ -87,8 +94,7 @@ public class PlayerTests
 		var shooter = player.GetComponent<ThirdPersonShooter>();
 		var car = GameObject.Find("PlayerCar").GetComponent<VehicleScript>();
 		shooter.WeaponSelect(1);
-		Scene.Until(() => { Host.Aim(player, car.transform.position); return shooter.crosshair1.GetComponent<UnityEngine.UI.Image>().color == Color.green; }, 3f);
-		CrossPlatformInputManager.SetAxis("AimHorizontal", 0);
+		AimUntilOnTarget(player, car.transform);
 		Host.Hold("Shoot", 0.1f);
 		Scene.Play(0.3f);
 		float distance = Vector3.Distance(car.transform.position, player.transform.position);
