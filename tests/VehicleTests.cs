@@ -240,6 +240,15 @@ public class VehicleTests
 		Scene.Play(0.05f);
 		Assert.Equal(0, car.currentPathObj);
 
+		// An obstacle that only the centre ray meets, left of the car's line: it brakes and turns right.
+		var obstacle = new GameObject("Obstacle") { layer = GameScene.VehicleLayer };
+		obstacle.transform.position = car.transform.TransformPoint(new Vector3(-0.3f, 0.75f, 6f));
+		obstacle.AddComponent<SphereCollider>();
+		Scene.Play(0.05f);
+		Assert.Equal(car.decellarationSpeed, car.wheelRL.brakeTorque);
+		Assert.Equal(car.avoidSpeed, car.wheelFL.steerAngle);
+		Object.Destroy(obstacle);
+
 		car.wheelRL.rpm = 2000;
 		Scene.Play(0.05f);
 		Assert.Equal(0, car.wheelRL.motorTorque);

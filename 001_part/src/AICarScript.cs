@@ -191,8 +191,9 @@ public void GetPath(){
 		//move it to the front
 		sensorStartPos += transform.forward * frontSensorStartPoint;
 		
-		// Each front ray brakes on a hit and clears the brakes on a miss, so the last ray cast
-		// wins. A miss on the left ray releases braking set by the centre ray.
+		// Each front ray brakes on a hit. A miss releases the brakes only while no earlier ray has
+		// hit and the car is within top speed, so it cancels neither braking for an obstacle nor
+		// Move's braking above top speed.
 		if(Physics.Raycast(sensorStartPos, transform.forward, out hit, sensorLength, rayMask)){
 			if(hit.transform.tag != "Terrain") {
 				
@@ -215,8 +216,11 @@ public void GetPath(){
 
 			else
 		{
-			wheelRL.brakeTorque = 0;
-			wheelRR.brakeTorque = 0;
+			if(currentSpeed <= topSpeed)
+			{
+				wheelRL.brakeTorque = 0;
+				wheelRR.brakeTorque = 0;
+			}
 			vehicleDetected = false;
 		}
 
@@ -227,9 +231,6 @@ public void GetPath(){
 		//now move front sensor to the right
 		//front right
 		sensorStartPos += transform.right * (frontSensorSideDist);
-		// heightOffset is added a second time, so this ray starts twice heightOffset above the
-		// car.
-		sensorStartPos.y += heightOffset;
 		if(Physics.Raycast(sensorStartPos, transform.forward, out hit, sensorLength, rayMask)){
 			if(hit.transform.tag != "Terrain") {
 				flag++;
@@ -239,7 +240,7 @@ public void GetPath(){
 			}
 				
 		}
-		else
+		else if(flag == 0 && currentSpeed <= topSpeed)
 		{
 			wheelRL.brakeTorque = 0;
 			wheelRR.brakeTorque = 0;
@@ -259,7 +260,7 @@ public void GetPath(){
 				Debug.DrawLine(sensorStartPos, hit.point, Color.red);
 			}
 		}
-		else
+		else if(flag == 0 && currentSpeed <= topSpeed)
 		{
 			wheelRL.brakeTorque = 0;
 			wheelRR.brakeTorque = 0;
@@ -282,14 +283,14 @@ public void GetPath(){
 		sensorStartPos = transform.position;
 		sensorStartPos += transform.forward * frontSensorStartPoint;
 		sensorStartPos.y += heightOffset;
-		// The centre ray only picks a side when no other sensor has set a direction. The sign of
-		// the hit normal's world x decides which way to turn.
+		// The centre ray only picks a side when no other sensor has set a direction. The side of
+		// the car that the hit normal points to decides which way to turn.
 		if(avoidSen == 0)
 		{
 			if(Physics.Raycast(sensorStartPos, transform.forward, out hit, sensorLength, rayMask))
 			if(hit.transform.tag != "Terrain" && hit.transform.tag != "Vehicle"){
 				
-				if(hit.normal.x >= 0)
+				if(transform.InverseTransformDirection(hit.normal).x >= 0)
 				{
 					avoidSen = 1;
 				}

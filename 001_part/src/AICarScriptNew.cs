@@ -214,7 +214,7 @@ public void Start ()
 			}
 				
 		}
-			else
+			else if(currentSpeed <= topSpeed)
 		{
 			wheelRL.brakeTorque = 0;
 			wheelRR.brakeTorque = 0;
@@ -298,7 +298,7 @@ public void Start ()
 			if(Physics.Raycast(sensorStartPos, transform.forward, out hit, sensorLength, sensorLayerMask))
 			if(hit.transform.tag != "Terrain"){
 				
-				if(hit.normal.x >= 0)
+				if(transform.InverseTransformDirection(hit.normal).x >= 0)
 				{
 					avoidSen = 1;
 				}
