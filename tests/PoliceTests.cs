@@ -87,5 +87,15 @@ public class PoliceTests
 		Assert.NotEqual(0, police.wheelFL.steerAngle);
 		Scene.Play(5f);
 		Assert.Equal(nearest.position, police.transform.position);
+
+		// Stuck far off with no waypoint in sight, it stays put and counts again.
+		var stuck = car.transform.position + new Vector3(0, 0, -60);
+		police.transform.position = stuck;
+		police.wayPointCheckLayerMask = 0;
+		police.nextWayPoint = null;
+		Scene.Play(5.5f);
+		Assert.Null(police.nextWayPoint);
+		Assert.True(police.respawnCounter < police.respawnWait);
+		Assert.Equal(stuck, police.transform.position);
 	}
 }

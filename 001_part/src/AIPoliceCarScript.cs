@@ -71,15 +71,13 @@ public class AIPoliceCarScript : MonoBehaviour
         // Lowering the centre of mass from the inspector value keeps the car from rolling in hard
         // turns; it must be set before the first physics step.
         this.GetComponent <Rigidbody>().centerOfMass = this.centerOfMass;
-        // GetPathToPlayer runs before wayPointColliders is filled two lines below, so an on-call,
-        // unparked car scans an empty list at start and keeps a null nextWayPoint until Update
-        // calls it again.
-        if (onCall && !parked) this.GetPathToPlayer();
-        else stationary = true;
         this.wayPointHeader = GameObject.Find("PoliceWaypoints").transform;
         // GetComponentsInChildren also returns the header's own transform, so "PoliceWaypoints"
         // itself is a candidate waypoint.
         this.wayPointColliders = this.wayPointHeader.gameObject.GetComponentsInChildren <Transform>();
+        // The waypoints are collected first, so an on-call, unparked car picks one at start.
+        if (onCall && !parked) this.GetPathToPlayer();
+        else stationary = true;
     }
 
     /// <summary>
@@ -271,8 +269,8 @@ public class AIPoliceCarScript : MonoBehaviour
         vectorOne = this.transform.position;
         vectorOne.y = vectorOne.y + this.heightOffset;
         vectorOne += this.transform.forward * this.frontSensorStartPoint;
-        // A centre hit only brakes, and a clear centre releases the brakes. The later sensors add
-        // to avoidMultiplier.
+        // A centre hit only brakes, and a clear centre releases the brakes unless the car is over
+        // top speed, where Move has braked. The later sensors add to avoidMultiplier.
         if (Physics.Raycast(vectorOne, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask))
         {
             if (((Transform) hit.transform).tag != "Terrain")
@@ -283,7 +281,7 @@ public class AIPoliceCarScript : MonoBehaviour
                 Debug.DrawLine(vectorOne, hit.point, Color.red);
             }
         }
-        else
+        else if (this.currentSpeed <= this.topSpeed)
         {
             this.wheelRL.brakeTorque = 0;
             this.wheelRR.brakeTorque = 0;
@@ -343,11 +341,12 @@ public class AIPoliceCarScript : MonoBehaviour
         vectorOne = this.transform.position;
         vectorOne.y = vectorOne.y + this.heightOffset;
         vectorOne += this.transform.forward * this.frontSensorStartPoint;
-        // A centre-only obstacle gives no side bias, so the hit normal decides the turn direction.
+        // A centre-only obstacle gives no side bias, so the side of the car that the hit normal
+        // points to decides the turn direction.
         // This ray does not increment flag.
         if (avoidMultiplier == 0 && Physics.Raycast(vectorOne, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask) && ((Transform) hit.transform).tag != "Terrain")
         {
-            if (hit.normal.x < 0)
+            if (this.transform.InverseTransformDirection(hit.normal).x < 0)
                 avoidMultiplier = -1;
             else
                 avoidMultiplier = 1;
@@ -436,11 +435,12 @@ public class AIPoliceCarScript : MonoBehaviour
                 {
                     UnityEngine.Debug.Log("No Waypoint Found");
                     // GetPathToPlayer can still leave nextWayPoint null when no waypoint is
-                    // visible, and then the next line throws.
+                    // visible; then the car stays put and tries again after respawnWait.
                     this.GetPathToPlayer();
                 }
 
-                this.transform.position = nextWayPoint.position;
+                if (nextWayPoint != null)
+                    this.transform.position = nextWayPoint.position;
                 this.respawnCounter = 0;
             }
 
