@@ -264,6 +264,8 @@ public class VehicleTests
 		Scene.Start();
 		var first = Host.Find<AICarScript>("TrafficCar");
 		var sector = GameObject.Find("BrakingSector");
+		// A car with two bodies is still one car to the sector.
+		((GameObject)Object.Instantiate(first.transform.Find("Body").gameObject, first.transform.position, first.transform.rotation)).transform.parent = first.transform;
 		first.transform.position = sector.transform.position;
 		Scene.Play(0.1f);
 		Assert.False(first.inSector);
@@ -280,6 +282,15 @@ public class VehicleTests
 		Assert.False(first.isBreaking);
 		Assert.Same(first.idleBreakLight, first.breakingMesh.material);
 		Assert.False(second.inSector);
+
+		// The car that came in first creeps on, whichever of the others leaves.
+		first.transform.position = sector.transform.position;
+		Scene.Play(0.1f);
+		second.transform.position = sector.transform.position + new Vector3(-30, 0, 0);
+		var third = ((GameObject)Object.Instantiate(second.gameObject, sector.transform.position + new Vector3(3, 0, 0), first.transform.rotation)).GetComponent<AICarScript>();
+		Scene.Play(0.1f);
+		Assert.True(third.inSector);
+		Assert.False(first.inSector);
 	}
 
 	[Fact]

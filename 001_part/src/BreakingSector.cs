@@ -16,7 +16,8 @@ public class BreakingSector : MonoBehaviour
     public float minCarSpeed;
     /// <summary>
     /// Counts enter and exit events for colliders tagged Vehicle, so a car with several such
-    /// colliders is counted more than once.
+    /// colliders is counted more than once. The slots hold the ID of the car, the collider's
+    /// parent, so its colliders all match it.
     /// </summary>
     public float vehicleCount;
     public int currentVehicle;
@@ -49,13 +50,13 @@ public class BreakingSector : MonoBehaviour
             // Only four slots exist; a fifth vehicle is counted but never given a slot, so it can
             // never become currentVehicle.
             if (this.currentVehicle1 == 0)
-                this.currentVehicle1 = ((GameObject) ((Component) other).gameObject).GetInstanceID();
+                this.currentVehicle1 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
             else if (this.currentVehicle2 == 0)
-                this.currentVehicle2 = ((GameObject) ((Component) other).gameObject).GetInstanceID();
+                this.currentVehicle2 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
             else if (this.currentVehicle3 == 0)
-                this.currentVehicle3 = ((GameObject) ((Component) other).gameObject).GetInstanceID();
+                this.currentVehicle3 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
             else if (this.currentVehicle4 == 0)
-                this.currentVehicle4 = ((GameObject) ((Component) other).gameObject).GetInstanceID();
+                this.currentVehicle4 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
         }
     }
 
@@ -71,7 +72,7 @@ public class BreakingSector : MonoBehaviour
                 float speed = ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).currentSpeed;
                 // When several cars are inside, every car except currentVehicle is held with
                 // maxBreakTorque.
-                if (this.vehicleCount > 1 && this.currentVehicle != ((GameObject) ((Component) other).gameObject).GetInstanceID())
+                if (this.vehicleCount > 1 && this.currentVehicle != vehicle.GetInstanceID())
                 {
                     ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).inSector = true;
                     ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRR.brakeTorque = this.maxBreakTorque;
@@ -126,24 +127,25 @@ public class BreakingSector : MonoBehaviour
         if (((Component) other).tag == "Vehicle")
         {
             this.vehicleCount -= 1;
-            // Whatever collider leaves, the slot matching currentVehicle is cleared, not the slot
-            // of the leaving car. Both are reset to zero.
-            if (this.currentVehicle1 == this.currentVehicle)
+            // The first slot that holds the leaving car is cleared, and currentVehicle is reset to
+            // zero until FixedUpdate picks it again from the slots.
+            int leavingVehicle = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
+            if (this.currentVehicle1 == leavingVehicle)
             {
                 this.currentVehicle = 0;
                 this.currentVehicle1 = 0;
             }
-            else if (this.currentVehicle2 == this.currentVehicle)
+            else if (this.currentVehicle2 == leavingVehicle)
             {
                 this.currentVehicle = 0;
                 this.currentVehicle2 = 0;
             }
-            else if (this.currentVehicle3 == this.currentVehicle)
+            else if (this.currentVehicle3 == leavingVehicle)
             {
                 this.currentVehicle = 0;
                 this.currentVehicle3 = 0;
             }
-            else if (this.currentVehicle4 == this.currentVehicle)
+            else if (this.currentVehicle4 == leavingVehicle)
             {
                 this.currentVehicle = 0;
                 this.currentVehicle4 = 0;
