@@ -142,6 +142,19 @@ public class CharacterTests
 		Scene.Until(() => sight.personalLastSighting == reset, 30f);
 		Scene.Play(0.1f);
 		Assert.Contains(nav.destination, waypoints);
+
+		// Waiting at the header of a single waypoint, a new officer goes on to that waypoint.
+		GameObject.Find("CharacterWaypoints").name = "OtherWaypoints";
+		var header = new GameObject("CharacterWaypoints");
+		header.transform.position = new Vector3(-80, 0, -80);
+		var point = new GameObject("CharacterWaypoint");
+		point.transform.parent = header.transform;
+		point.transform.localPosition = new Vector3(10, 0, 0);
+		var officer = (GameObject)Object.Instantiate(Scene.Manager.sheriffPrefab, header.transform.position, Quaternion.identity);
+		var run = new System.Threading.Thread(() => Scene.Play(1.5f)) { IsBackground = true };
+		run.Start();
+		Assert.True(run.Join(10000), "patrol hangs");
+		Assert.Equal(point.transform.position, officer.GetComponent<NavMeshAgent>().destination);
 	}
 
 	[Fact]

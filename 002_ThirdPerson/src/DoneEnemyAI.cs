@@ -204,12 +204,12 @@ public class DoneEnemyAI : MonoBehaviour
                 }
                 else
                 {
-                    // Integer Random.Range excludes its maximum, so this picks 0 to Length - 2,
-                    // never the last index. The loop rejects the current index.
-                    int randomNumber = Random.Range(0, patrolWayPoints.Length - 1);
+                    // Integer Random.Range excludes its maximum, so this picks any index, and the
+                    // loop rejects the current one.
+                    int randomNumber = Random.Range(0, patrolWayPoints.Length);
                     while (randomNumber == wayPointIndex)
                     {
-                        randomNumber = Random.Range(0, patrolWayPoints.Length - 1);
+                        randomNumber = Random.Range(0, patrolWayPoints.Length);
                     }
                     wayPointIndex = randomNumber;
                 }
