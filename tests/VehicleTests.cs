@@ -15,12 +15,19 @@ public class VehicleTests
 		var car = GameObject.Find("PlayerCar").GetComponent<VehicleScript>();
 		var barrel = GameObject.Find("Barrel").GetComponent<Rigidbody>();
 		var at = new Vector3(6, 0, 2);
+		// A car with two bodies and a character with two hit points are each hurt once.
+		var secondBody = (GameObject)Object.Instantiate(car.transform.Find("Body").gameObject, car.transform.position, car.transform.rotation);
+		secondBody.transform.parent = car.transform;
+		var sheriff = GameObject.FindGameObjectWithTag("Sheriff").GetComponent<CharacterHealth>();
+		sheriff.transform.position = at + new Vector3(0, 0, -5);
 		float carDamage = (5 - Vector3.Distance(car.transform.position, at)) * 18;
 		float playerDamage = (10 - Vector3.Distance(player.transform.position, at)) * 18;
 		Object.Instantiate(shooter.grenadePrefab.GetComponent<Grenade>().explosionPrefab, at, Quaternion.identity);
 		Scene.Play(0.05f);
 		Assert.Equal(100 - carDamage, car.vehicleHealth, 1);
 		Assert.Equal(100 - playerDamage, player.GetComponent<DonePlayerHealth>().health, 1);
+		Assert.Equal(100 - 5 * 18, sheriff.health, 1);
+		Object.Destroy(secondBody);
 		Assert.True(barrel.velocity.magnitude > 0 && Vector3.Dot(barrel.velocity, barrel.transform.position - at) > 0);
 
 		var enemyBullet = GameObject.FindGameObjectWithTag("Sheriff").GetComponent<DoneEnemyShooting>().bulletPrefab;

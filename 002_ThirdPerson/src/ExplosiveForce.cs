@@ -40,12 +40,16 @@ public class ExplosiveForce : MonoBehaviour
 
         Vector3 explosionPos = transform.position;
         Collider[] colliders = Physics.OverlapSphere(explosionPos, radius);
+        // A vehicle or a character with several colliders in the blast is hurt and pushed once.
+        System.Collections.Generic.List<Transform> reached = new System.Collections.Generic.List<Transform>();
         foreach (Collider hit in colliders)
         {
             // Vehicle colliders are children. The Rigidbody sits on the parent, and helicopters
             // keep VehicleScript one level higher.
             if (hit.transform.tag == "Vehicle")
             {
+                if (reached.Contains(hit.transform.parent)) continue;
+                reached.Add(hit.transform.parent);
                 rb = hit.transform.parent.GetComponent<Rigidbody>();
                 if (hit.transform.parent.tag == "Vehicle")
                 {
@@ -97,6 +101,8 @@ public class ExplosiveForce : MonoBehaviour
             {
                 // The root holds CharacterHealth and the Animator, whichever child was hit.
                 Transform target = hit.transform.root;
+                if (reached.Contains(target)) continue;
+                reached.Add(target);
 
                 if (damageType != "Bullet")
                 {
