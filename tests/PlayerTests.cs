@@ -48,6 +48,14 @@ public class PlayerTests
 		follow.CameraPositionChange();
 		follow.CameraPositionChange();
 		Assert.Equal(1, follow.cameraPosition);
+
+		// With no main camera the stick moves the player along the world's axes.
+		foreach (var camera in GameObject.FindGameObjectsWithTag("MainCamera")) camera.tag = "Untagged";
+		float z = player.transform.position.z;
+		CrossPlatformInputManager.SetAxis("Vertical", 1);
+		Scene.Play(0.5f);
+		CrossPlatformInputManager.SetAxis("Vertical", 0);
+		Assert.True(player.transform.position.z - z > 1f);
 	}
 
 	// Turns the aim stick toward the target until the crosshair shows it, then lets go.

@@ -57,8 +57,8 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             if (GameManager.gameStarted)
             {
                 // The camera is looked up again each step because the title scene hands over to a
-                // different camera.
-                m_Cam = Camera.main.transform;
+                // different camera. Without one, the move is world-relative.
+                m_Cam = Camera.main != null ? Camera.main.transform : null;
                 // read inputs
                 float h = CnControls.CnInputManager.GetAxis("Horizontal");
                 float v = CnControls.CnInputManager.GetAxis("Vertical");
