@@ -102,13 +102,18 @@ public class PlayerTests
 		var shooter = player.GetComponent<ThirdPersonShooter>();
 		var car = GameObject.Find("PlayerCar").GetComponent<VehicleScript>();
 		shooter.WeaponSelect(1);
-		AimUntilOnTarget(player, car.transform);
+		// Aimed at a pedestrian, then at the car brought into the line: only the car is hit.
+		var pedestrian = GameObject.FindGameObjectWithTag("Character").transform;
+		AimUntilOnTarget(player, pedestrian);
+		car.transform.position = (player.transform.position + pedestrian.position) / 2;
+		Scene.Play(0.1f);
 		Host.Hold("Shoot", 0.1f);
 		Scene.Play(0.3f);
 		float distance = Vector3.Distance(car.transform.position, player.transform.position);
 		// The bullet that reaches the body and the aimed hit 0.3 s later each deal the rule's damage.
 		Assert.Equal(100 - 2 * (40 - distance) / 40 * 10, car.vehicleHealth, 1);
 		Assert.Equal(1, Scene.Count("VehicleHitEffect(Clone)"));
+		Assert.Equal(0, Scene.Count("Blood(Clone)"));
 	}
 
 	[Fact]
@@ -123,6 +128,7 @@ public class PlayerTests
 		Scene.Play(0.02f);
 		Assert.Equal(6, Scene.Count("PlayerBullet(Clone)"));
 
+		shooter.WeaponSelect(4);
 		shooter.WeaponSelect(5);
 		Scene.Play(2f);
 		Host.Hold("Shoot", 0.4f);

@@ -181,8 +181,10 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 						// recoloured, whichever crosshair is showing.
 						if (aimHit.transform.tag == "CharacterHitPoint") {
 							raycastHit = true;
+							raycastHitVehicle = false;
 							crosshair1.GetComponent<Image> ().color = Color.green;
 						} else if (aimHit.transform.tag == "Vehicle") {
+							raycastHit = false;
 							raycastHitVehicle = true;
 							crosshair1.GetComponent<Image> ().color = Color.green;
 						} else {
@@ -398,6 +400,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 				crosshair5.SetActive (true);
 				currentBulletSpawn = weapon5BulletSpawn.transform;
 				currentbulletSoundPrefab = weapon5SoundPrefab;
+				weaponShotTime = 0.4f;
 				bulletStrength = 3f;
 
 			} else if (weaponSelected == 6) {
@@ -450,8 +453,8 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 
 			} else if (weaponSelected == 8) {
 				rocketClone = GameObject.Instantiate (rocketPrefab, shootPoint.position, shootPoint.rotation) as GameObject;
-				// Hides the rocket shown on the launcher once the real one leaves. Rockets get no
-				// originator.
+				// Hides the rocket shown on the launcher once the real one leaves, until Reload.
+				// Rockets get no originator.
 				rocketDummy.SetActive (false);
 
 			} else {
@@ -482,6 +485,9 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 			}else if (weaponSelected == 7) {
 				// Weapon 7 uses the same reload sound as weapon 2.
 				bulletReloadSoundClone = GameObject.Instantiate (weapon2ReloadSoundPrefab, currentBulletSpawn.position, currentBulletSpawn.rotation) as GameObject;				
+			}else if (weaponSelected == 8) {
+				// The launcher shows its rocket again.
+				rocketDummy.SetActive (true);
 			}
 		}
 
