@@ -67,7 +67,7 @@ public class HealthBar : MonoBehaviour {
 
         else
         {
-            visualHealth.color = new Color32(255, (byte)MapValues(currenthealth, 0, maxHealth / 2, 0, 200), 0,190);
+            visualHealth.color = new Color32(255, (byte)MapValues(Mathf.Max(currenthealth, 0), 0, maxHealth / 2, 0, 200), 0,190);
         }
 
 

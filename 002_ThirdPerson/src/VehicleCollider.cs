@@ -24,6 +24,7 @@ public class VehicleCollider : MonoBehaviour
         
         // Tags sit on the collider's parent; a helicopter's collider is one level deeper, so its
         // grandparent is stored.
+        if (col.transform.parent == null) return;
         if (col.transform.parent.tag == "Vehicle")
         {
             gameManager.GetComponent<GameManager>().vehicle = col.transform.parent.gameObject;
@@ -39,10 +40,13 @@ public class VehicleCollider : MonoBehaviour
 
 
     /// <summary>
-    /// Leaving any trigger clears the vehicle and hides the button.
+    /// Leaving the stored vehicle, or any trigger while none is stored, clears the vehicle and
+    /// hides the button.
     /// </summary>
     void OnTriggerExit(Collider col)
     {
+        GameObject vehicle = gameManager.GetComponent<GameManager>().vehicle;
+        if (vehicle != null && !col.transform.IsChildOf(vehicle.transform)) return;
         gameManager.GetComponent<GameManager>().vehicle = null;
         enterVehicleBtn.SetActive(false);
     }

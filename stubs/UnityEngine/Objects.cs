@@ -224,6 +224,7 @@ namespace UnityEngine
 		}
 
 		public Transform root => parentTransform == null ? this : parentTransform.root;
+		public bool IsChildOf(Transform ancestor) => this == ancestor || (parentTransform != null && parentTransform.IsChildOf(ancestor));
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
