@@ -4,6 +4,14 @@ using Xunit;
 
 public class VehicleTests
 {
+	// Gives the car a copy of its body, so that it has two Vehicle colliders.
+	static GameObject SecondBody(Transform car)
+	{
+		var body = (GameObject)Object.Instantiate(car.Find("Body").gameObject, car.position, car.rotation);
+		body.transform.parent = car;
+		return body;
+	}
+
 	[Fact]
 	public void BlastsAndBulletsHurtWhatTheyReachAndPushBodies()
 	{
@@ -16,8 +24,7 @@ public class VehicleTests
 		var barrel = GameObject.Find("Barrel").GetComponent<Rigidbody>();
 		var at = new Vector3(6, 0, 2);
 		// A car with two bodies and a character with two hit points are each hurt once.
-		var secondBody = (GameObject)Object.Instantiate(car.transform.Find("Body").gameObject, car.transform.position, car.transform.rotation);
-		secondBody.transform.parent = car.transform;
+		var secondBody = SecondBody(car.transform);
 		var sheriff = GameObject.FindGameObjectWithTag("Sheriff").GetComponent<CharacterHealth>();
 		sheriff.transform.position = at + new Vector3(0, 0, -5);
 		float carDamage = (5 - Vector3.Distance(car.transform.position, at)) * 18;
@@ -272,7 +279,7 @@ public class VehicleTests
 		var first = Host.Find<AICarScript>("TrafficCar");
 		var sector = GameObject.Find("BrakingSector");
 		// A car with two bodies is still one car to the sector.
-		((GameObject)Object.Instantiate(first.transform.Find("Body").gameObject, first.transform.position, first.transform.rotation)).transform.parent = first.transform;
+		SecondBody(first.transform);
 		first.transform.position = sector.transform.position;
 		Scene.Play(0.1f);
 		Assert.False(first.inSector);
