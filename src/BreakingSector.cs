@@ -1,8 +1,5 @@
-#pragma warning disable 108,114
 using System;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 /// <summary>
 /// Trigger zone that brakes AI cars inside it. Only the vehicle in currentVehicle may roll through
@@ -44,19 +41,19 @@ public class BreakingSector : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider other)
     {
-        if (((Component) other).tag == "Vehicle")
+        if (other.tag == "Vehicle")
         {
             this.vehicleCount += 1;
             // Only four slots exist; a fifth vehicle is counted but never given a slot, so it can
             // never become currentVehicle.
             if (this.currentVehicle1 == 0)
-                this.currentVehicle1 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
+                this.currentVehicle1 = other.transform.parent.gameObject.GetInstanceID();
             else if (this.currentVehicle2 == 0)
-                this.currentVehicle2 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
+                this.currentVehicle2 = other.transform.parent.gameObject.GetInstanceID();
             else if (this.currentVehicle3 == 0)
-                this.currentVehicle3 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
+                this.currentVehicle3 = other.transform.parent.gameObject.GetInstanceID();
             else if (this.currentVehicle4 == 0)
-                this.currentVehicle4 = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
+                this.currentVehicle4 = other.transform.parent.gameObject.GetInstanceID();
         }
     }
 
@@ -64,20 +61,20 @@ public class BreakingSector : MonoBehaviour
     {
         // The Vehicle tag is checked on both the collider and its parent, because the script sits
         // on the parent object.
-        if (((Component) other).tag == "Vehicle" && ((Component) ((Component) other).transform.parent).tag == "Vehicle")
+        if (other.tag == "Vehicle" && other.transform.parent.tag == "Vehicle")
         {
-            GameObject vehicle = ((Component) other).transform.parent.gameObject;
-            if ((bool) ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))))
+            GameObject vehicle = other.transform.parent.gameObject;
+            if (vehicle.GetComponent<AICarScript>())
             {
-                float speed = ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).currentSpeed;
+                float speed = vehicle.GetComponent<AICarScript>().currentSpeed;
                 // When several cars are inside, every car except currentVehicle is held with
                 // maxBreakTorque.
                 if (this.vehicleCount > 1 && this.currentVehicle != vehicle.GetInstanceID())
                 {
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).inSector = true;
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRR.brakeTorque = this.maxBreakTorque;
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRL.brakeTorque = this.maxBreakTorque;
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).isBreaking = true;
+                    vehicle.GetComponent<AICarScript>().inSector = true;
+                    vehicle.GetComponent<AICarScript>().wheelRR.brakeTorque = this.maxBreakTorque;
+                    vehicle.GetComponent<AICarScript>().wheelRL.brakeTorque = this.maxBreakTorque;
+                    vehicle.GetComponent<AICarScript>().isBreaking = true;
                 }
                 else
                 {
@@ -85,51 +82,51 @@ public class BreakingSector : MonoBehaviour
                     // midBreakTorque slows it.
                     if (speed < this.minCarSpeed)
                     {
-                        ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).inSector = false;
-                        ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRR.brakeTorque = 0;
-                        ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRL.brakeTorque = 0;
+                        vehicle.GetComponent<AICarScript>().inSector = false;
+                        vehicle.GetComponent<AICarScript>().wheelRR.brakeTorque = 0;
+                        vehicle.GetComponent<AICarScript>().wheelRL.brakeTorque = 0;
                     }
                     else
                     {
-                        ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).inSector = true;
-                        ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRR.brakeTorque = this.midBreakTorque;
-                        ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRL.brakeTorque = this.midBreakTorque;
+                        vehicle.GetComponent<AICarScript>().inSector = true;
+                        vehicle.GetComponent<AICarScript>().wheelRR.brakeTorque = this.midBreakTorque;
+                        vehicle.GetComponent<AICarScript>().wheelRL.brakeTorque = this.midBreakTorque;
                     }
 
-                    if (!((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).reversing)
-                        ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).isBreaking = true;
+                    if (!vehicle.GetComponent<AICarScript>().reversing)
+                        vehicle.GetComponent<AICarScript>().isBreaking = true;
                 }
             }
-            else if ((bool) ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))))
+            else if (vehicle.GetComponent<AIPoliceCarScript>())
             {
-                float speed = ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).currentSpeed;
+                float speed = vehicle.GetComponent<AIPoliceCarScript>().currentSpeed;
                 if (speed < this.minCarSpeed)
                 {
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).inSector = false;
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).wheelRR.brakeTorque = 0;
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).wheelRL.brakeTorque = 0;
+                    vehicle.GetComponent<AIPoliceCarScript>().inSector = false;
+                    vehicle.GetComponent<AIPoliceCarScript>().wheelRR.brakeTorque = 0;
+                    vehicle.GetComponent<AIPoliceCarScript>().wheelRL.brakeTorque = 0;
                 }
                 else
                 {
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).inSector = true;
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).wheelRR.brakeTorque = this.midBreakTorque;
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).wheelRL.brakeTorque = this.midBreakTorque;
+                    vehicle.GetComponent<AIPoliceCarScript>().inSector = true;
+                    vehicle.GetComponent<AIPoliceCarScript>().wheelRR.brakeTorque = this.midBreakTorque;
+                    vehicle.GetComponent<AIPoliceCarScript>().wheelRL.brakeTorque = this.midBreakTorque;
                 }
 
-                if (!((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).reversing)
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).isBreaking = true;
+                if (!vehicle.GetComponent<AIPoliceCarScript>().reversing)
+                    vehicle.GetComponent<AIPoliceCarScript>().isBreaking = true;
             }
         }
     }
 
     public virtual void OnTriggerExit(Collider other)
     {
-        if (((Component) other).tag == "Vehicle")
+        if (other.tag == "Vehicle")
         {
             this.vehicleCount -= 1;
             // The first slot that holds the leaving car is cleared, and currentVehicle is reset to
             // zero until FixedUpdate picks it again from the slots.
-            int leavingVehicle = ((GameObject) ((Component) other).transform.parent.gameObject).GetInstanceID();
+            int leavingVehicle = other.transform.parent.gameObject.GetInstanceID();
             if (this.currentVehicle1 == leavingVehicle)
             {
                 this.currentVehicle = 0;
@@ -152,22 +149,22 @@ public class BreakingSector : MonoBehaviour
             }
 
             // Leaving the zone releases all braking that this sector set.
-            if (((Component) ((Component) other).transform.parent).tag == "Vehicle")
+            if (other.transform.parent.tag == "Vehicle")
             {
-                GameObject vehicle = ((Component) other).transform.parent.gameObject;
-                if ((bool) ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))))
+                GameObject vehicle = other.transform.parent.gameObject;
+                if (vehicle.GetComponent<AICarScript>())
                 {
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).inSector = false;
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRR.brakeTorque = 0;
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).wheelRL.brakeTorque = 0;
-                    ((AICarScript) ((AICarScript) vehicle.GetComponent(typeof(AICarScript)))).isBreaking = false;
+                    vehicle.GetComponent<AICarScript>().inSector = false;
+                    vehicle.GetComponent<AICarScript>().wheelRR.brakeTorque = 0;
+                    vehicle.GetComponent<AICarScript>().wheelRL.brakeTorque = 0;
+                    vehicle.GetComponent<AICarScript>().isBreaking = false;
                 }
-                else if ((bool) ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))))
+                else if (vehicle.GetComponent<AIPoliceCarScript>())
                 {
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).inSector = false;
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).wheelRR.brakeTorque = 0;
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).wheelRL.brakeTorque = 0;
-                    ((AIPoliceCarScript) ((AIPoliceCarScript) vehicle.GetComponent(typeof(AIPoliceCarScript)))).isBreaking = false;
+                    vehicle.GetComponent<AIPoliceCarScript>().inSector = false;
+                    vehicle.GetComponent<AIPoliceCarScript>().wheelRR.brakeTorque = 0;
+                    vehicle.GetComponent<AIPoliceCarScript>().wheelRL.brakeTorque = 0;
+                    vehicle.GetComponent<AIPoliceCarScript>().isBreaking = false;
                 }
             }
         }

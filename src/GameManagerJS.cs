@@ -1,8 +1,5 @@
-#pragma warning disable 108,114
 using System;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 /// <summary>
 /// Game state shared through static fields. Every instance writes the same values, and
@@ -11,11 +8,8 @@ using UnityScript.Lang;
 [Serializable]
 public class GameManagerJS : MonoBehaviour
 {
-    [NonSerialized]
     public static int globalWantedLevel;
-    [NonSerialized]
     public static bool gameStarted;
-    [NonSerialized]
     public static bool gameOver;
     /// <summary>
     /// The game starts as not started; police stay idle until SetGameStart.

@@ -1,6 +1,6 @@
 // Replacement for the outside scripting runtimes: UnityScript.Lang.Array (a growable list where
-// writing at index length appends) and the namespaces only named in using lines (Boo.Lang,
-// UnityStandardAssets.ImageEffects, UnityStandardAssets.Vehicles.Car).
+// writing at index length appends) and the namespaces only named in using lines
+// (UnityStandardAssets.ImageEffects, UnityStandardAssets.Vehicles.Car).
 using System.Collections.Generic;
 
 namespace UnityScript.Lang
@@ -19,6 +19,5 @@ namespace UnityScript.Lang
 	}
 }
 
-namespace Boo.Lang { }
 namespace UnityStandardAssets.ImageEffects { }
 namespace UnityStandardAssets.Vehicles.Car { }
