@@ -1,9 +1,6 @@
-#pragma warning disable 108,114
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [Serializable]
 public class AIPoliceCarScript : MonoBehaviour
@@ -91,17 +88,16 @@ public class AIPoliceCarScript : MonoBehaviour
         Transform wayPoint = null;
         float leastDist = float.PositiveInfinity;
         Vector3 playerPosition = this.player.transform.position;
-        float dist = default (float);
         foreach (Transform wayPointCollider in this.wayPointColliders)
         {
             if (Physics.Linecast(this.wayPointRayStartPoint.position, wayPointCollider.position, out this.wayPointHitOut, this.wayPointCheckLayerMask))
             {
                 // Matches by name, so two waypoints sharing a name can be taken for each other
                 // when one blocks the line to the other.
-                if (((Transform) this.wayPointHitOut.transform).name == ((Transform) wayPointCollider).name)
+                if (this.wayPointHitOut.transform.name == wayPointCollider.name)
                 {
                     Debug.DrawLine(this.wayPointRayStartPoint.position, wayPointCollider.position, Color.green);
-                    dist = Vector3.Distance(wayPointCollider.position, playerPosition);
+                    float dist = Vector3.Distance(wayPointCollider.position, playerPosition);
                     if (dist < leastDist)
                     {
                         wayPoint = wayPointCollider;
@@ -121,9 +117,8 @@ public class AIPoliceCarScript : MonoBehaviour
 
     public virtual void Update()
     {
-        bool GameStarted = true;
         // Police logic runs only between SetGameStart and SetGameOver, and never while parked.
-        if (!parked && GameManagerJS.gameStarted == GameStarted && !GameManagerJS.gameOver)
+        if (!parked && GameManagerJS.gameStarted && !GameManagerJS.gameOver)
         {
             // Any wanted level puts the car on call, and it stays on call after the level returns
             // to zero.
@@ -131,22 +126,22 @@ public class AIPoliceCarScript : MonoBehaviour
                 this.onCall = true;
             if (!this.stationary || this.onCall)
             {
-                Vector3 playerPoint = this.transform.position;
+                Vector3 sightStart = this.transform.position;
                 // The line of sight starts at a fixed world height of 2, not relative to the car,
                 // so on raised ground the ray can start inside the terrain.
-                playerPoint.y = 2;
+                sightStart.y = 2;
                 // If the linecast hits nothing, no branch below runs, so the car gets no drive or
                 // steer input that frame.
-                if (Physics.Linecast(playerPoint, this.player.transform.position, out this.playerHitOut))
+                if (Physics.Linecast(sightStart, this.player.transform.position, out this.playerHitOut))
                 {
-                    Debug.DrawLine(playerPoint, this.player.transform.position, Color.yellow);
+                    Debug.DrawLine(sightStart, this.player.transform.position, Color.yellow);
                     this.distanceToPlayer = Vector3.Distance(this.player.transform.position, this.transform.position);
-                    if (((Transform) this.playerHitOut.transform).tag == "Player" && this.distanceToPlayer < this.dangerClose)
+                    if (this.playerHitOut.transform.tag == "Player" && this.distanceToPlayer < this.dangerClose)
                     {
                         playerInRange = true;
                         // Tag "Player" covers both the player and what the player drives; only the
                         // object named exactly "Player" counts as on foot.
-                        if (((Transform) this.playerHitOut.transform).name == "Player")
+                        if (this.playerHitOut.transform.name == "Player")
                             this.playerOnFoot = true;
                         else
                             this.playerOnFoot = false;
@@ -171,8 +166,9 @@ public class AIPoliceCarScript : MonoBehaviour
                             this.maxTorque = 2000;
                             this.decellarationSpeed = 20000;
                             this.player = GameObject.FindGameObjectWithTag("Player");
-                            // Chasing aims straight at the player's transform. The tag check at
-                            // 169 and 379 then forces a new waypoint search once the chase ends.
+                            // Chasing aims straight at the player's transform. The tag checks in
+                            // the branch below and in Respawn then force a new waypoint search once
+                            // the chase ends.
                             this.nextWayPoint = player.transform;
                             // flag is left from the previous frame's Sensors, so path steering is
                             // skipped while an obstacle was seen last frame.
@@ -190,7 +186,7 @@ public class AIPoliceCarScript : MonoBehaviour
                         this.topSpeed = 50;
                         this.maxTorque = 2800;
                         this.decellarationSpeed = 20000;
-                        if (this.nextWayPoint == null || ((Transform) this.nextWayPoint).tag == "Player")
+                        if (this.nextWayPoint == null || this.nextWayPoint.tag == "Player")
                             this.GetPathToPlayer();
                         else
                         {
@@ -214,7 +210,7 @@ public class AIPoliceCarScript : MonoBehaviour
     public virtual void GetSteer()
     {
         // The target uses the car's own height, so the steer depends only on horizontal offset.
-        Vector3 relativeVector = this.transform.InverseTransformPoint(new Vector3(this.nextWayPoint.position.x, this.transform.position.y, this.nextWayPoint.GetComponent <Transform>().position.z));
+        Vector3 relativeVector = this.transform.InverseTransformPoint(new Vector3(this.nextWayPoint.position.x, this.transform.position.y, this.nextWayPoint.position.z));
         // x over magnitude is the sine of the heading error, so the steer stays within ±maxSteer.
         // Example: maxSteer 15 with a target at local (3,0,4) gives 15·3/5 = 9 degrees.
         float newSteer = (this.maxSteer * (relativeVector.x / relativeVector.magnitude));
@@ -262,23 +258,23 @@ public class AIPoliceCarScript : MonoBehaviour
     {
         this.flag = 0;
         float avoidMultiplier = 0;
-        Vector3 vectorOne = new Vector3();
+        Vector3 sensorStartPos = new Vector3();
         RaycastHit hit = new RaycastHit();
-        Vector3 sensorStartingPos = Quaternion.AngleAxis(this.frontSensorsAngle, this.transform.up) * this.transform.forward;
-        Vector3 sensorStartingPosTwo = Quaternion.AngleAxis(-this.frontSensorsAngle, this.transform.up) * this.transform.forward;
-        vectorOne = this.transform.position;
-        vectorOne.y = vectorOne.y + this.heightOffset;
-        vectorOne += this.transform.forward * this.frontSensorStartPoint;
+        Vector3 rightAngledDirection = Quaternion.AngleAxis(this.frontSensorsAngle, this.transform.up) * this.transform.forward;
+        Vector3 leftAngledDirection = Quaternion.AngleAxis(-this.frontSensorsAngle, this.transform.up) * this.transform.forward;
+        sensorStartPos = this.transform.position;
+        sensorStartPos.y = sensorStartPos.y + this.heightOffset;
+        sensorStartPos += this.transform.forward * this.frontSensorStartPoint;
         // A centre hit only brakes, and a clear centre releases the brakes unless the car is over
         // top speed, where Move has braked. The later sensors add to avoidMultiplier.
-        if (Physics.Raycast(vectorOne, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask))
+        if (Physics.Raycast(sensorStartPos, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask))
         {
-            if (((Transform) hit.transform).tag != "Terrain")
+            if (hit.transform.tag != "Terrain")
             {
                 this.flag++;
                 this.wheelRL.brakeTorque = this.decellarationSpeed;
                 this.wheelRR.brakeTorque = this.decellarationSpeed;
-                Debug.DrawLine(vectorOne, hit.point, Color.red);
+                Debug.DrawLine(sensorStartPos, hit.point, Color.red);
             }
         }
         else if (this.currentSpeed <= this.topSpeed)
@@ -287,70 +283,70 @@ public class AIPoliceCarScript : MonoBehaviour
             this.wheelRR.brakeTorque = 0;
         }
 
-        vectorOne += this.transform.right * this.frontSensorSideDist;
-        if (Physics.Raycast(vectorOne, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask))
+        sensorStartPos += this.transform.right * this.frontSensorSideDist;
+        if (Physics.Raycast(sensorStartPos, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask))
         {
-            if (((Transform) hit.transform).tag != "Terrain")
+            if (hit.transform.tag != "Terrain")
             {
                 this.flag++;
                 avoidMultiplier -= 1;
-                Debug.DrawLine(vectorOne, hit.point, Color.white);
+                Debug.DrawLine(sensorStartPos, hit.point, Color.white);
             }
         }
-        else if (Physics.Raycast(vectorOne, sensorStartingPos, out hit, this.sensorLength, this.sensorLayerMask) && ((Transform) hit.transform).tag != "Terrain")
+        else if (Physics.Raycast(sensorStartPos, rightAngledDirection, out hit, this.sensorLength, this.sensorLayerMask) && hit.transform.tag != "Terrain")
         {
             avoidMultiplier -= 0.5f;
             this.flag++;
-            Debug.DrawLine(vectorOne, hit.point, Color.white);
+            Debug.DrawLine(sensorStartPos, hit.point, Color.white);
         }
 
-        vectorOne = this.transform.position;
-        vectorOne.y = vectorOne.y + this.heightOffset;
-        vectorOne += this.transform.forward * this.frontSensorStartPoint;
-        vectorOne -= this.transform.right * this.frontSensorSideDist;
-        if (Physics.Raycast(vectorOne, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask))
+        sensorStartPos = this.transform.position;
+        sensorStartPos.y = sensorStartPos.y + this.heightOffset;
+        sensorStartPos += this.transform.forward * this.frontSensorStartPoint;
+        sensorStartPos -= this.transform.right * this.frontSensorSideDist;
+        if (Physics.Raycast(sensorStartPos, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask))
         {
-            if (((Transform) hit.transform).tag != "Terrain")
+            if (hit.transform.tag != "Terrain")
             {
                 this.flag++;
                 avoidMultiplier += 1;
-                Debug.DrawLine(vectorOne, hit.point, Color.white);
+                Debug.DrawLine(sensorStartPos, hit.point, Color.white);
             }
         }
-        else if (Physics.Raycast(vectorOne, sensorStartingPosTwo, out hit, this.sensorLength, this.sensorLayerMask) && ((Transform) hit.transform).tag != "Terrain")
+        else if (Physics.Raycast(sensorStartPos, leftAngledDirection, out hit, this.sensorLength, this.sensorLayerMask) && hit.transform.tag != "Terrain")
         {
             this.flag++;
             avoidMultiplier += 0.5f;
-            Debug.DrawLine(vectorOne, hit.point, Color.white);
+            Debug.DrawLine(sensorStartPos, hit.point, Color.white);
         }
 
-        if (Physics.Raycast(this.transform.position, this.transform.right, out hit, this.sidewaySensorLength, this.sensorLayerMask) && ((Transform) hit.transform).tag != "Terrain")
+        if (Physics.Raycast(this.transform.position, this.transform.right, out hit, this.sidewaySensorLength, this.sensorLayerMask) && hit.transform.tag != "Terrain")
         {
             this.flag++;
             avoidMultiplier -= 0.5f;
             Debug.DrawLine(this.transform.position, hit.point, Color.white);
         }
 
-        if (Physics.Raycast(this.transform.position, -this.transform.right, out hit, this.sidewaySensorLength, this.sensorLayerMask) && ((Transform) hit.transform).tag != "Terrain")
+        if (Physics.Raycast(this.transform.position, -this.transform.right, out hit, this.sidewaySensorLength, this.sensorLayerMask) && hit.transform.tag != "Terrain")
         {
             this.flag++;
             avoidMultiplier += 0.5f;
             Debug.DrawLine(this.transform.position, hit.point, Color.white);
         }
 
-        vectorOne = this.transform.position;
-        vectorOne.y = vectorOne.y + this.heightOffset;
-        vectorOne += this.transform.forward * this.frontSensorStartPoint;
+        sensorStartPos = this.transform.position;
+        sensorStartPos.y = sensorStartPos.y + this.heightOffset;
+        sensorStartPos += this.transform.forward * this.frontSensorStartPoint;
         // A centre-only obstacle gives no side bias, so the side of the car that the hit normal
         // points to decides the turn direction.
         // This ray does not increment flag.
-        if (avoidMultiplier == 0 && Physics.Raycast(vectorOne, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask) && ((Transform) hit.transform).tag != "Terrain")
+        if (avoidMultiplier == 0 && Physics.Raycast(sensorStartPos, this.transform.forward, out hit, this.sensorLength, this.sensorLayerMask) && hit.transform.tag != "Terrain")
         {
             if (this.transform.InverseTransformDirection(hit.normal).x < 0)
                 avoidMultiplier = -1;
             else
                 avoidMultiplier = 1;
-            Debug.DrawLine(vectorOne, hit.point, Color.white);
+            Debug.DrawLine(sensorStartPos, hit.point, Color.white);
         }
 
         // Below speed 2 for waitToReverse seconds, the car reverses for reverFor seconds, using
@@ -406,18 +402,18 @@ public class AIPoliceCarScript : MonoBehaviour
         if (this.isSwatVan)
         {
             Transform rearExit = this.transform.Find("RearExitSpawn");
-            GameObject lawEnforcementClone1 = (GameObject) UnityEngine.Object.Instantiate(this.lawEnforcementPrefab, passengerExit.position, passengerExit.rotation);
-            GameObject lawEnforcementClone2 = (GameObject) UnityEngine.Object.Instantiate(this.lawEnforcementPrefab, rearExit.position, rearExit.rotation);
+            Instantiate(this.lawEnforcementPrefab, passengerExit.position, passengerExit.rotation);
+            Instantiate(this.lawEnforcementPrefab, rearExit.position, rearExit.rotation);
             yield return new WaitForSeconds(1);
-            GameObject lawEnforcementClone3 = (GameObject) UnityEngine.Object.Instantiate(this.lawEnforcementPrefab, driverExit.position, driverExit.rotation);
+            Instantiate(this.lawEnforcementPrefab, driverExit.position, driverExit.rotation);
             yield return new WaitForSeconds(2);
-            GameObject lawEnforcementClone4 = (GameObject) UnityEngine.Object.Instantiate(this.lawEnforcementPrefab, rearExit.position, rearExit.rotation);
+            Instantiate(this.lawEnforcementPrefab, rearExit.position, rearExit.rotation);
         }
         else
         {
-            GameObject lawEnforcementClone5 = (GameObject) UnityEngine.Object.Instantiate(this.lawEnforcementPrefab, passengerExit.position, passengerExit.rotation);
+            Instantiate(this.lawEnforcementPrefab, passengerExit.position, passengerExit.rotation);
             yield return new WaitForSeconds(1);
-            GameObject lawEnforcementClone6 = (GameObject) UnityEngine.Object.Instantiate(this.lawEnforcementPrefab, driverExit.position, driverExit.rotation);
+            Instantiate(this.lawEnforcementPrefab, driverExit.position, driverExit.rotation);
         }
     }
 
@@ -431,9 +427,9 @@ public class AIPoliceCarScript : MonoBehaviour
             this.respawnCounter += Time.deltaTime;
             if (this.respawnCounter >= this.respawnWait)
             {
-                if (nextWayPoint == null || ((Transform) nextWayPoint).tag == "Player")
+                if (nextWayPoint == null || nextWayPoint.tag == "Player")
                 {
-                    UnityEngine.Debug.Log("No Waypoint Found");
+                    Debug.Log("No Waypoint Found");
                     // GetPathToPlayer can still leave nextWayPoint null when no waypoint is
                     // visible; then the car stays put and tries again after respawnWait.
                     this.GetPathToPlayer();
@@ -445,10 +441,9 @@ public class AIPoliceCarScript : MonoBehaviour
             }
 
             // Roll is zeroed every slow frame, which rights a car lying on its side.
-            float ZNol = 0;
-            Vector3 zNol = this.transform.localEulerAngles;
-            zNol.z = ZNol;
-            this.transform.localEulerAngles = zNol;
+            Vector3 angles = this.transform.localEulerAngles;
+            angles.z = 0;
+            this.transform.localEulerAngles = angles;
         }
     }
 }
