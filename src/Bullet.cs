@@ -53,8 +53,8 @@ public class Bullet : MonoBehaviour {
 					}
 					// The effect is placed on this bullet's bounds at the point nearest the hit
 					// object's pivot.
-					Vector3 m_ClosestPointOnBounds=GetComponent<Collider>().ClosestPointOnBounds(col.transform.position);
-					vehicleHitEffectClone = Instantiate (vehicleHitEffectPrefab,m_ClosestPointOnBounds, Quaternion.identity) as GameObject;
+					Vector3 closestPoint=GetComponent<Collider>().ClosestPointOnBounds(col.transform.position);
+					vehicleHitEffectClone = Instantiate (vehicleHitEffectPrefab,closestPoint, Quaternion.identity) as GameObject;
 				} else {
 
 					// Instantiate appends "(Clone)", so this matches spawned EnemyBullet prefabs;
@@ -64,8 +64,8 @@ public class Bullet : MonoBehaviour {
 					
 							vehicleCol.GetComponent<VehicleScript> ().Damage ("EnemyBullet", transform.position);
 						}
-						Vector3 m_ClosestPointOnBounds = GetComponent<Collider> ().ClosestPointOnBounds (col.transform.position);
-						vehicleHitEffectClone = Instantiate (vehicleHitEffectPrefab, m_ClosestPointOnBounds, Quaternion.identity) as GameObject;
+						Vector3 closestPoint = GetComponent<Collider> ().ClosestPointOnBounds (col.transform.position);
+						vehicleHitEffectClone = Instantiate (vehicleHitEffectPrefab, closestPoint, Quaternion.identity) as GameObject;
 					} else {
 						if (vehicleCol.GetComponent<VehicleScript> ()) {
 							vehicleCol.GetComponent<VehicleScript> ().Damage ("Bullet", transform.position);

@@ -11,15 +11,15 @@ public class CameraRoot : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // The rig sits one unit above the player.
-        Vector3 v = player.position;
-        v.y = v.y + 1;
-        transform.position = v;
+        Vector3 position = player.position;
+        position.y = position.y + 1;
+        transform.position = position;
         bodyRotation = player.transform.FindChild("Root_jnt/Hips_jnt/Body_jnt").rotation;
-        Quaternion k = bodyRotation;
+        Quaternion rotation = bodyRotation;
         // The x and z components come from the rig, and y and w from the body bone.
-        k.x = transform.rotation.x;
-        k.z = transform.rotation.z;
+        rotation.x = transform.rotation.x;
+        rotation.z = transform.rotation.z;
         
-        transform.rotation =k;
+        transform.rotation =rotation;
 	}
 }

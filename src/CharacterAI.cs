@@ -36,16 +36,16 @@ public class CharacterAI : MonoBehaviour {
 	void GetClosestWaypoint(Transform[] waypoint) 
 	{
 		closest=null;
-		float a = Mathf.Infinity;
+		float closestDistance = Mathf.Infinity;
 		Vector3 position = transform.position;
-		foreach (Transform go in waypoint) 
+		foreach (Transform point in waypoint) 
 		{
-			float dist=Vector3.Distance(go.position,position);
+			float dist=Vector3.Distance(point.position,position);
 			// The strict comparison keeps the earlier waypoint on ties.
-			if (dist<a) 
+			if (dist<closestDistance) 
 			{
-				closest=go;
-				a=dist;
+				closest=point;
+				closestDistance=dist;
 			}
 		}
 	}

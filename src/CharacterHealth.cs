@@ -62,12 +62,12 @@ public class CharacterHealth : MonoBehaviour {
     public void Damage(string damageCause, Vector3 damagePosition, RaycastHit charHitPoint) {
         if (damageCause == "Bullet") {
             GameObject shootSphere = player.transform.Find("ShootSphere").gameObject;
-            SphereCollider sC = shootSphere.GetComponent<SphereCollider>();
-            float ShootStrength = player.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonShooter>().bulletStrength;
+            SphereCollider shootSphereCollider = shootSphere.GetComponent<SphereCollider>();
+            float shootStrength = player.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonShooter>().bulletStrength;
             // Linear falloff: 1 at the player, 0 at the sphere's radius. Radius 20 at distance 5
             // gives 0.75, and strength 40 then deals 30.
-            float collisionFactor = (sC.radius - Vector3.Distance(transform.position, player.transform.position)) / sC.radius;
-            float bulletDamage = collisionFactor * ShootStrength;
+            float collisionFactor = (shootSphereCollider.radius - Vector3.Distance(transform.position, player.transform.position)) / shootSphereCollider.radius;
+            float bulletDamage = collisionFactor * shootStrength;
             // A flat 100 on its own empties the default health of 100.
             if (charHitPoint.transform.name == "Head_jnt") {
                 bulletDamage += 100;
@@ -79,35 +79,35 @@ public class CharacterHealth : MonoBehaviour {
                 StartCoroutine(Dead(charHitPoint));
             }
         } else if (damageCause == "HelicopterBullet") {
-            float hh = Vector3.Distance(transform.position, damagePosition);
+            float distance = Vector3.Distance(transform.position, damagePosition);
             // The helicopter gun's rule for vehicles: 2.5 per unit of distance.
-            health -= (hh / 100) * 250;
+            health -= (distance / 100) * 250;
             if (health <= 0 && !characterDying) {
                 characterDying = true;
                 StartCoroutine(Dead(charHitPoint));
             }
         } else if (damageCause == "Vehicle") {
-            float ee = Vector3.Distance(transform.position, damagePosition);
+            float distance = Vector3.Distance(transform.position, damagePosition);
             // Each unit of distance takes 10 off: 5 units away deals 100, and at 15 units it
             // reaches 0.
-            lastExplosionForce = (15f - ee) * 10f;
+            lastExplosionForce = (15f - distance) * 10f;
             health -= lastExplosionForce;
             if (health <= 0 && !characterDying) {
                 characterDying = true;
                 StartCoroutine(Dead(charHitPoint));
             }
         } else if (damageCause == "Grenade") {
-            float bb = Vector3.Distance(transform.position, damagePosition);
+            float distance = Vector3.Distance(transform.position, damagePosition);
             // Grenades reach 10 units and drop 18 per unit: 5 units away deals 90.
-            lastExplosionForce = (10f - bb) * 18f;
+            lastExplosionForce = (10f - distance) * 18f;
             health -= lastExplosionForce;
             if (health <= 0 && !characterDying) {
                 characterDying = true;
                 StartCoroutine(Dead(charHitPoint));
             }
         } else if (damageCause == "Rocket") {
-            float rr = Vector3.Distance(transform.position, damagePosition);
-            lastExplosionForce = (15f - rr) * 10f;
+            float distance = Vector3.Distance(transform.position, damagePosition);
+            lastExplosionForce = (15f - distance) * 10f;
             health -= lastExplosionForce;
             if (health <= 0 && !characterDying) {
                 characterDying = true;

@@ -40,7 +40,7 @@ public class DoneEnemyAI : MonoBehaviour
         // GetComponentsInChildren includes the header's own transform, so the header is element 0
         // of the patrol list.
         patrolWayPoints = wayPointsHeader.GetComponentsInChildren<Transform>();
-        GetClosestEnemy(patrolWayPoints);
+        GetClosestWaypoint(patrolWayPoints);
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ public class DoneEnemyAI : MonoBehaviour
     /// starts there. Needs at least one point, and the first wins a tie. The index is matched by
     /// name, so with repeated names the last match is used.
     /// </summary>
-    void GetClosestEnemy(Transform[] patrolWayPoints)
+    void GetClosestWaypoint(Transform[] patrolWayPoints)
     {
         Transform closestWaypoint = null;
 

@@ -707,11 +707,11 @@ public class GameManager : MonoBehaviour {
     IEnumerator WantedLevel1Actions()
     {
         int randomSpawn = UnityEngine.Random.Range(0, policeCarSpawnPoints.Length);
-        Transform furthestPoint = policeCarSpawnPoints[randomSpawn];
+        Transform spawnPoint = policeCarSpawnPoints[randomSpawn];
 
         if (copCarsCount < maxCopCars)
         {
-            policeCarClone = Instantiate(policeCarPrefab, furthestPoint.position, furthestPoint.rotation) as GameObject;
+            policeCarClone = Instantiate(policeCarPrefab, spawnPoint.position, spawnPoint.rotation) as GameObject;
             copCarsCount += 1;
         }
 
@@ -729,11 +729,11 @@ public class GameManager : MonoBehaviour {
         Debug.Log("Wanted Level 2 Actions Started");
 
         int randomSpawn = UnityEngine.Random.Range(0, policeCarSpawnPoints.Length);
-        Transform furthestPoint = policeCarSpawnPoints[randomSpawn];
+        Transform spawnPoint = policeCarSpawnPoints[randomSpawn];
 
         if (copCarsCount < maxCopCars)
         {
-            policeCarClone = Instantiate(policeCarPrefab, furthestPoint.position, furthestPoint.rotation) as GameObject;
+            policeCarClone = Instantiate(policeCarPrefab, spawnPoint.position, spawnPoint.rotation) as GameObject;
             copCarsCount += 1;
         }
 
@@ -798,9 +798,9 @@ public class GameManager : MonoBehaviour {
         {
 
             int randomSpawn = UnityEngine.Random.Range(0, policeCarSpawnPoints.Length);
-            Transform furthestPoint = policeCarSpawnPoints[randomSpawn];
+            Transform spawnPoint = policeCarSpawnPoints[randomSpawn];
 
-            swatVanClone = Instantiate(swatVanPrefab, furthestPoint.position, furthestPoint.rotation) as GameObject;
+            swatVanClone = Instantiate(swatVanPrefab, spawnPoint.position, spawnPoint.rotation) as GameObject;
             swatVanCount += 1;
         }
 
@@ -867,8 +867,8 @@ public class GameManager : MonoBehaviour {
 
     void CopCountCheck()
     {
-        GameObject[] copCount1 = GameObject.FindGameObjectsWithTag("Sheriff");
-        copCount = copCount1.Length;
+        GameObject[] sheriffs = GameObject.FindGameObjectsWithTag("Sheriff");
+        copCount = sheriffs.Length;
     }
 
     public void CoinUpdate()
