@@ -49,7 +49,7 @@ public class DonePlayerHealth : MonoBehaviour
     void Update()
     {
         // When player is not dead and when the health drops or is equal to zero
-        if (health <= 0f && !playerDead && !playerDead)
+        if (health <= 0f && !playerDead)
             // transitions to dying state
             PlayerDying();
     }
@@ -84,12 +84,11 @@ public class DonePlayerHealth : MonoBehaviour
     /// Damage is applied only while health is above zero. Unknown damage types and a null
     /// originator do nothing.
     /// </summary>
-    public void TakeDamage(string damageType, GameObject damageOriginator)
+    public void TakeDamage(string damageType, GameObject originator)
     {
         if (damageType == "Bullet" && health > 0)
         {
             SphereCollider sc;
-            var originator = damageOriginator;
             if (originator)
             {
                 sc = originator.GetComponent<SphereCollider>();
@@ -108,7 +107,6 @@ public class DonePlayerHealth : MonoBehaviour
         else if (damageType == "PoliceHelicopterBullet" && health > 0)
         {
             SphereCollider sc;
-            var originator = damageOriginator;
             if (originator)
             {
                 // The radius comes from a child named "SphereCollider", not from the originator
@@ -124,7 +122,6 @@ public class DonePlayerHealth : MonoBehaviour
         }
         else if ((damageType == "Grenade" || damageType == "Rocket" || damageType == "Vehicle") && health > 0)
         {
-            var originator = damageOriginator;
             if (originator)
             {
                 float distance = Vector3.Distance(transform.position, originator.transform.position);

@@ -129,8 +129,7 @@ public class InventoryPurchases : MonoBehaviour {
 
 			PurchaseWeapon (weaponChoice);
 
-			GameObject clonedAudioSource;
-			clonedAudioSource = Instantiate(coinSoundPrefab, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(coinSoundPrefab, transform.position, Quaternion.identity);
 
 			// The deduction is written after the unlock. For example, 25 coins buying "Weapon4"
 			// leaves 5.

@@ -41,8 +41,7 @@ public class Share : MonoBehaviour {
 			// Example: 125.7 seconds gives "02:05". Only the minutes and seconds components are
 			// shown.
 			TimeSpan t = TimeSpan.FromSeconds (PlayerPrefs.GetFloat ("BestTime"));
-			string BestTimeFormatted = string.Format ("{0:00}:{1:00}", t.Minutes, t.Seconds);
-			bestTimeFormatted = BestTimeFormatted;
+			bestTimeFormatted = string.Format ("{0:00}:{1:00}", t.Minutes, t.Seconds);
 		}
 
 

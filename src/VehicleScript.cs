@@ -141,8 +141,7 @@ public class VehicleScript : MonoBehaviour
 	{
 		if (damageCause == "Bullet")
 		{
-			GameObject dat = player.transform.Find("ShootSphere").gameObject;
-			SphereCollider shootSphere = dat.GetComponent<SphereCollider>();
+			SphereCollider shootSphere = player.transform.Find("ShootSphere").GetComponent<SphereCollider>();
 
 			float bulletStrength = player.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonShooter>().bulletStrength;
 			// Damage scales linearly from full strength at the player's position to zero at the
