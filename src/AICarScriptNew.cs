@@ -85,7 +85,7 @@ public void Start ()
 		wayPointColliders = Physics.OverlapSphere(transform.position, wayPointCollectradius,wayPointLayerMask);
 		
 		
-		Transform closetTransform = null;
+		Transform closestTransform = null;
 		// Starting at Infinity lets the first collider always become the initial best.
 		float distance = Mathf.Infinity;
 		Vector3 originPos = player.transform.position;
@@ -100,12 +100,12 @@ public void Start ()
 			
 			// A strict less-than keeps the earlier collider when two are the same distance away.
 			if(curDistance < distance){
-				closetTransform = c.transform;
+				closestTransform = c.transform;
 				distance = curDistance;
 			}
 		}	
 		//returns closest waypoint collider
-		nextWayPoint = closetTransform;
+		nextWayPoint = closestTransform;
 		
 		
 }
